@@ -95,6 +95,11 @@ public class TCPClient : MonoBehaviour
 		TCPClinetP tCPClientP=(TCPClinetP)targetP.GetComponent("TCPClinetP");
 		tCPClientP.startClientSocketTo(str);
 	}
+	void OnGUI(){
+		if(isOnDraw){
+			windowDialog=GUI.Window(0,windowDialog,new GUI.WindowFunction(AddWindow),"setting");
+		}
+	}
 	void  AddWindow(int windowID){
 		GUI.Label(new Rect(30,40,40,40),"IP");		
 		GUI.Label(new Rect(30,180,40,40),"FPS");
