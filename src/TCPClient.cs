@@ -204,11 +204,11 @@ public class TCPClient : MonoBehaviour
 	void OnDisable ()
 	{
 		Debug.Log ("Disconnect");
-		Closed();
 		if(myThread !=null)
 		{
 			myThread.Abort();
 		}
+		Closed();
 	}
 	#region Socket ConnectCallback
 	private void connectCallback(IAsyncResult asyncConnect) {
