@@ -19,10 +19,12 @@ public abstract class SceneTest : IDisposable
 {
     protected const string RightClick = "手势为：右手单击";
     private readonly Dictionary<int, TcpListener> listeners = new Dictionary<int, TcpListener>();
+    private readonly List<TcpClient> accepted = new List<TcpClient>();
 
     public void Dispose()
     {
         Engine.Quit();
+        foreach (TcpClient client in accepted) client.Close();
         foreach (TcpListener listener in listeners.Values) listener.Stop();
     }
 
@@ -50,9 +52,10 @@ public abstract class SceneTest : IDisposable
 
     protected NetworkStream Accept(int port)
     {
-        var accepted = listeners[port].AcceptTcpClientAsync();
-        Assert.True(accepted.Wait(3000), "no connection");
-        NetworkStream stream = accepted.Result.GetStream();
+        var client = listeners[port].AcceptTcpClientAsync();
+        Assert.True(client.Wait(3000), "no connection");
+        accepted.Add(client.Result);
+        NetworkStream stream = client.Result.GetStream();
         stream.ReadTimeout = 3000;
         return stream;
     }
