@@ -141,7 +141,6 @@ public class TCPClinetP : MonoBehaviour
                 else
                 {
                     instructStr = sArray[i];
-                    bfire = true;
                     // hasRecevie goes false after the first command, so later records in the same
                     // read are not parsed.
                     hasRecevie = false;
@@ -151,6 +150,7 @@ public class TCPClinetP : MonoBehaviour
                     {
                         actionList.Add(sArray[i]);
                     }
+                    bfire = true;
                 }
             }
         }
