@@ -123,9 +123,13 @@ public class TCPClient : MonoBehaviour
 				break;
 			}
 			try {
-				// A return of 0 means the peer has closed. The loop still decodes that as an empty
-				// string, and only the Connected check on the next pass stops it.
+				// A return of 0 means the peer has closed; Connected stays true, so the loop ends here.
 				int receiveNumber = clientSocket.Receive (result);
+				if(receiveNumber==0){
+					Debug.Log("Failed to clientSocket server.");
+					clientSocket.Close();
+					break;
+				}
 				RecevieData = Encoding.ASCII.GetString (result, 0, receiveNumber);
 				hasRecevie=true;
 				addArrayList(RecevieData);

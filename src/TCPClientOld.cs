@@ -77,6 +77,11 @@ public class TCPClientOld : MonoBehaviour
 		while (true) {  
 			try {
 				int receiveNumber = clientSocket.Receive (result);
+				// A return of 0 means the server has closed.
+				if(receiveNumber==0){
+					clientSocket.Close();
+					break;
+				}
 				// Overwrites the previous buffer contents. If several receives arrive between
 				// frames, only the last one is posed.
 				RecevieData = Encoding.ASCII.GetString (result, 0, receiveNumber);

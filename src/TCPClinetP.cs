@@ -46,16 +46,19 @@ public class TCPClinetP : MonoBehaviour
     void Update()
     {
         // The flag is set on the receive thread; only one queued command is handed to shoot per
-        // frame, and the flag is cleared even when the queue is empty.
+        // frame, and the flag stays raised while commands are queued.
         if (bfire)
         {
-            if (shoot != null && actionList.Count > 0)
+            lock (actionList)
             {
-                string forUse = (string)actionList[0];
-                shoot.startShoot(forUse);
-                actionList.RemoveAt(0);
+                if (shoot != null && actionList.Count > 0)
+                {
+                    string forUse = (string)actionList[0];
+                    shoot.startShoot(forUse);
+                    actionList.RemoveAt(0);
+                }
+                bfire = actionList.Count > 0;
             }
-            bfire = false;
         }
         // Device x is negated and device y becomes world z, so a reading of (2, 5, 0) places the
         // marker at (-2, y, 5).
@@ -98,9 +101,15 @@ public class TCPClinetP : MonoBehaviour
             }
             try
             {
-                // A record split across two reads arrives as two pieces, and each piece is parsed
-                // on its own.
+                // A record split across two reads is joined again in addArrayList. A return of 0
+                // means the device has closed; Connected stays true, so the loop ends here.
                 int receiveLength = clientSocket.Receive(result);
+                if (receiveLength == 0)
+                {
+                    Debug.Log("Failed to clientSocket server.");
+                    clientSocket.Close();
+                    break;
+                }
                 string str = Encoding.ASCII.GetString(result, 0, receiveLength);
                 RecevieData = str;
                 hasRecevie = true;
@@ -141,14 +150,14 @@ public class TCPClinetP : MonoBehaviour
                 else
                 {
                     instructStr = sArray[i];
-                    // hasRecevie goes false after the first command, so later records in the same
-                    // read are not parsed.
                     hasRecevie = false;
                     string[] sArray1 = Regex.Split(sArray[i], " ", RegexOptions.IgnoreCase);
-                    // A second word that is empty makes the index [0] throw.
-                    if (sArray1.Length > 1 && sArray1[1][0] == 'P')
+                    if (sArray1.Length > 1 && sArray1[1].StartsWith("P"))
                     {
-                        actionList.Add(sArray[i]);
+                        lock (actionList)
+                        {
+                            actionList.Add(sArray[i]);
+                        }
                     }
                     bfire = true;
                 }

@@ -53,15 +53,29 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
-    public void DeviceHandsOnOnePCommandAFrameAndNoOtherText()
+    public void DeviceHandsOnEachPCommandOneAFrameAndNoOtherText()
     {
         NetworkStream device = Connect("mocap", 7001, 7003)[1];
         Send(device, "R P0||L X1||L P1||");
         Until(() => Engine.drawn.Contains(RightClick));
         Engine.Frame(0.1f);
-        Assert.Contains(RightClick, Engine.drawn);
-        Send(device, "L X2||");
-        Until(() => Engine.drawn.Contains("手势为：左手连续双击"));
+        Assert.Contains("手势为：左手连续双击", Engine.drawn);
+    }
+
+    [Fact]
+    public void EachClientClosesItsSideWhenItsDeviceCloses()
+    {
+        foreach (NetworkStream device in Connect("mocap", 7001, 7003))
+        {
+            EndSending(device);
+            Assert.Equal(0, device.Read(new byte[1], 0, 1));
+        }
+        Engine.Quit();
+        NetworkStream old = Connect("old", 7001)[0];
+        Send(old, Old(1));
+        EndSending(old);
+        Assert.Equal(0, old.Read(new byte[1], 0, 1));
+        Until(() => Angles("LeftHand") == "(65.00, -64.00, -66.00)");
     }
 
     [Fact]

@@ -60,6 +60,12 @@ public abstract class SceneTest : IDisposable
         return stream;
     }
 
+    /// <summary>The device ends its side of the sending, as a device does when it closes.</summary>
+    protected void EndSending(NetworkStream stream)
+    {
+        accepted.Single(client => client.GetStream() == stream).Client.Shutdown(SocketShutdown.Send);
+    }
+
     protected static void Send(NetworkStream stream, string text)
     {
         byte[] bytes = Encoding.ASCII.GetBytes(text);
