@@ -35,6 +35,7 @@ public class TCPClient : MonoBehaviour
 	private bool isOnDraw=true;
 	private string filePath;
 	private String[] splitStr;
+	private string restStr="";
 	private string ipAddress;
 	private string fpsString;
 	public Rect windowDialog;
@@ -159,11 +160,12 @@ public class TCPClient : MonoBehaviour
 			if(hasRecevie && RecevieData != string.Empty)
 			{ 
 				// One receive may hold several frames split by "||". A fragment counts only if it
-				// has exactly 133 tokens and a numeric first token. Partial frames at the buffer
-				// edges are discarded, not joined.
-				string[] strs = str.Split (splitStr, StringSplitOptions.None);
+				// has exactly 133 tokens and a numeric first token. The text after the last "||" is
+				// kept and joined to the next receive.
+				string[] strs = (restStr+str).Split (splitStr, StringSplitOptions.None);
+				restStr=strs[strs.Length-1];
 
-				for (int i = 0; i < strs.Length; i++) {
+				for (int i = 0; i < strs.Length-1; i++) {
 					string[] numData=Regex.Split(strs[i]," ", RegexOptions.IgnoreCase);
 					if(numData.Length==133 && isNumberic(numData[0])){
 						aList.Add(strs[i]);

@@ -17,6 +17,7 @@ public class TCPClinetP : MonoBehaviour
 {
     public ArrayList aList;
     private string[] splitStr;
+    private string restStr = "";
     private bool hasRecevie = false;
     public string RecevieData;
     public string ipStr = "192.168.1.101";
@@ -132,9 +133,10 @@ public class TCPClinetP : MonoBehaviour
     {
         if (hasRecevie && str != string.Empty)
         {
-            string[] sArray = str.Split(splitStr, StringSplitOptions.None);
+            string[] sArray = (restStr + str).Split(splitStr, StringSplitOptions.None);
             // The last element is skipped because it follows the final "||"; text after the final
-            // separator is dropped.
+            // separator is kept and joined to the next read.
+            restStr = sArray[sArray.Length - 1];
             for (int i = 0; i < sArray.Length - 1; i++)
             {
                 string[] sArrayOne = (sArray[i]).Split(massDataSpliter1, StringSplitOptions.RemoveEmptyEntries);

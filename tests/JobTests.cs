@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -9,7 +10,10 @@ public class JobTests : SceneTest
     [Fact]
     public void LiveMotionCaptureFeedsQueuedFramesToTheAvatar()
     {
-        Send(Connect("mocap", 7001)[0], Mocap(1) + "||" + Mocap(2) + "||");
+        NetworkStream server = Connect("mocap", 7001)[0];
+        Send(server, Mocap(1).Substring(0, 100));
+        Thread.Sleep(100);
+        Send(server, Mocap(1).Substring(100) + "||" + Mocap(2) + "||");
         Until(() => Angles("Hips") == Euler(1, 1));
         Assert.Equal(Euler(21, 1), Angles("LeftHand"));
         Assert.Equal("(-0.07, 0.16, 0.09)", At("Root").localPosition.ToString());
@@ -65,7 +69,10 @@ public class JobTests : SceneTest
     [Fact]
     public void DeviceMovesTheMarkerAndShowsTheGesture()
     {
-        Send(Connect("mocap", 7001, 7003)[1], "vect_Mass:2 5 0||R P0||");
+        NetworkStream device = Connect("mocap", 7001, 7003)[1];
+        Send(device, "vect_Mass:2 5 0||R P");
+        Thread.Sleep(100);
+        Send(device, "0||");
         Until(() => Engine.drawn.Contains(RightClick));
         Assert.Equal("(-2.00, 0.00, 5.00)", At("Marker").position.ToString());
     }
