@@ -106,6 +106,8 @@ public class TCPClient : MonoBehaviour
 		GUI.Label(new Rect(30,180,40,40),"FPS");
 		
 		if(GUI.Button(new Rect(60,280,200,50),"Start")){
+			// Ends the connection made at Start before connecting to the typed address.
+			OnDisable ();
 			startClientSocket ();
 			isOnDraw=false;
 		}

@@ -68,6 +68,8 @@ public class TCPClinetP : MonoBehaviour
 
     public void startClientSocketTo(string str)
     {
+        // A new connection replaces the one before it.
+        OnDisable();
         IPAddress ip = IPAddress.Parse(str);
         clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
         IPEndPoint point = new IPEndPoint(ip, port);

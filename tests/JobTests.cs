@@ -44,13 +44,15 @@ public class JobTests : SceneTest
     [Fact]
     public void SettingsWindowsStartConnectsToTheTypedAddress()
     {
-        Connect("mocap", 7001);
+        NetworkStream[] first = Connect("mocap", 7001, 7003);
         Assert.Equal("setting IP FPS Start 127.0.0.1 96 Gamera", string.Join(" ", Engine.drawn).Trim());
         Engine.pressed = "Start";
         Engine.Frame(0.1f);
         Accept(7001);
+        Accept(7003);
         Engine.Frame(0.1f);
         Assert.DoesNotContain("setting", Engine.drawn);
+        foreach (NetworkStream device in first) Assert.Equal(0, device.Read(new byte[1], 0, 1));
 
         Engine.Quit();
         Program.Build("old", "127.0.0.1");
