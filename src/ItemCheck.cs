@@ -48,7 +48,6 @@ public class ItemCheck : MonoBehaviour
                     break;
             }
             m_Hand = _TempHand;
-            // Item IsPickUp is never reset, so a placed item cannot be picked up again.
             IsPickUp = m_Hand.IsPickUp = true;
         }
 
@@ -107,8 +106,8 @@ public class ItemCheck : MonoBehaviour
                 this.transform.position = TargetPosition;
                 this.transform.localEulerAngles = TargetRot;
             }
-            // Frees the hand so it can take another item.
-            m_Hand.IsPickUp = false;
+            // Frees the hand and the item, so each can be taken again.
+            IsPickUp = m_Hand.IsPickUp = false;
         }
 
     }

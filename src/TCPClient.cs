@@ -81,6 +81,7 @@ public class TCPClient : MonoBehaviour
 		bool success = connResult.AsyncWaitHandle.WaitOne(3000, true);
 		if (!success)  
 		{   //超时  
+			clientSocket.Close();
 			Closed();
 			Debug.Log("connect time out");
 			return;

@@ -61,6 +61,7 @@ public class TCPClientOld : MonoBehaviour
 		bool success = connResult.AsyncWaitHandle.WaitOne(3000, true);  
 		if (!success)  
 		{   //超时  
+			clientSocket.Close();
 			Closed();
 			Debug.Log("connect time out");
 			return;
@@ -98,6 +99,8 @@ public class TCPClientOld : MonoBehaviour
 	{
 		// hasRecevie is written by the receive thread and read here without a lock.
 		if (hasRecevie && RecevieData != string.Empty) {
+			// Cleared before posing, so data that arrives meanwhile is posed on the next frame.
+			hasRecevie=false;
 
 			if(isTeam){
 				// Assumes rd holds at least row*col entries, indexed by column first.
@@ -105,11 +108,9 @@ public class TCPClientOld : MonoBehaviour
 					for(int j=0;j<row;j++){
 						rd[i*row+j].SkeletonTracker(RecevieData,0,0);
 					}
-					hasRecevie=false;
 				}
 			}else{
 				rd1.SkeletonTracker(RecevieData,0,0);
-				hasRecevie=false;
 				// rd[0] is posed in addition to rd1 when it is enabled.
 				if(rd !=null &&rd.Length>=1&&rd[0].enabled){
 					rd[0].SkeletonTracker(RecevieData,0,0);

@@ -79,6 +79,7 @@ public class TCPClinetP : MonoBehaviour
         bool success = result.AsyncWaitHandle.WaitOne(3000, true);
         if (!success)
         {
+            clientSocket.Close();
             Closed();
             Debug.Log("p connect time out");
             return;

@@ -102,6 +102,7 @@ public class RuleTests : SceneTest
         Assert.Equal("(0.00, -90.00, 0.00)", cup.transform.localEulerAngles.ToString());
         Engine.Touch(cup, table);
         Assert.Equal("(0.44, 0.85, 1.24)", cup.transform.position.ToString());
+        Engine.Touch(GameObject.Find("LeftHandCollider"), cup);
         cup.transform.position = new Vector3(2, 1, 2);
         Engine.Touch(cup, table);
         Assert.Equal("(1.56, 0.85, 1.76)", cup.transform.position.ToString());
