@@ -52,16 +52,13 @@ public class ReadDate : MonoBehaviour {
         if (SkeletonDate != string.Empty)
         {
 
-            int outInt = -1;
-            outInt = SkeletonDate.IndexOf(" ");
+            int outInt = SkeletonDate.IndexOf(" ");
 
-            // A frame that starts with a space is dropped. Remove only changes the local copy.
+            // A frame that starts with a space is dropped.
             if (outInt == 0)
             {
-                SkeletonDate = SkeletonDate.Remove(0,1);
                 return;
             }
-            outInt = -1;
             // A frame that starts with '|' is dropped. This is the leftover tail of a "||"
             // separator.
             outInt = SkeletonDate.IndexOf("|");
@@ -110,15 +107,9 @@ public class ReadDate : MonoBehaviour {
     }
     /// <summary>
     /// Reads three angles from block `index` using the same axis swap and sign flips as the hips.
-    /// heightJust is computed for index 13 but is never applied.
     /// </summary>
     private void AnimotionTracker(string[] sArray, Transform transform,int index)
     {
-        float heightJust = 0;
-        if (index == 13)
-        {
-            heightJust = 0.05f;
-        }
         transform.localEulerAngles = new Vector3(float.Parse(sArray[forindex * index + 4]), -float.Parse(sArray[forindex * index + 3]), -float.Parse(sArray[forindex * index + 5]));
 
     }

@@ -44,7 +44,6 @@ public class TCPClient : MonoBehaviour
 	public GameObject targetP;	
 
 	void Start(){
-		GameObject mainCamera= GameObject.Find ("Main Camera");
 		windowDialog=new Rect(0,0,400,400);		
 		ipAddress=ipStr;
 		fpsString="96";
@@ -91,11 +90,10 @@ public class TCPClient : MonoBehaviour
 		// Background, so the thread does not keep the process alive after the main thread ends.
 		myThread.IsBackground = true;//当前台线程执行完之后，后后天线程立即自动终止
 		myThread.Start();
-		string str=ipAddress;
 		// targetP must carry a TCPClinetP component. Otherwise the cast gives null and the call
 		// throws.
 		TCPClinetP tCPClientP=(TCPClinetP)targetP.GetComponent("TCPClinetP");
-		tCPClientP.startClientSocketTo(str);
+		tCPClientP.startClientSocketTo(ipAddress);
 	}
 	void OnGUI(){
 		if(isOnDraw){
@@ -180,9 +178,8 @@ public class TCPClient : MonoBehaviour
 	}
 
 	private bool isNumberic(string message){
-		float res=-1;
 		try{
-			res=float.Parse(message);
+			float.Parse(message);
 			return true;
 		}catch{
 			return false;

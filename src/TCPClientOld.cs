@@ -70,9 +70,8 @@ public class TCPClientOld : MonoBehaviour
 		myThread = new Thread(new ThreadStart(ReceiveMessage));
 		myThread.IsBackground = true;//当前台线程执行完之后，后后天线程立即自动终止
 		myThread.Start();
-		string str=ipAddress;
 		TCPClinetP tCPClientP=(TCPClinetP)targetP.GetComponent("TCPClinetP");
-		tCPClientP.startClientSocketTo(str);
+		tCPClientP.startClientSocketTo(ipAddress);
 	}
 	private void ReceiveMessage(){
 		while (true) {  

@@ -114,8 +114,7 @@ public class TCPClinetP : MonoBehaviour
                     clientSocket.Close();
                     break;
                 }
-                string str = Encoding.ASCII.GetString(result, 0, receiveLength);
-                RecevieData = str;
+                RecevieData = Encoding.ASCII.GetString(result, 0, receiveLength);
                 hasRecevie = true;
                 // Runs on the background thread, so actionList and massVect are written here while
                 // Update reads them on the main thread.
