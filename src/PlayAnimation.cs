@@ -26,10 +26,10 @@ public class PlayAnimation : MonoBehaviour
     void Start()
     {
         AnimationLabel.transform.localPosition = LabelPos;
-        StartCoroutine(JustDoIt());
+        StartCoroutine(PlayInTurn());
     }
 
-    IEnumerator JustDoIt()
+    IEnumerator PlayInTurn()
     {
         int i = 0;
         while (i < AnimationObjs.Length)

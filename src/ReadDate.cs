@@ -35,7 +35,7 @@ public class ReadDate : MonoBehaviour {
     /// The block width in tokens. It is also used as the prefix length, so bone n's angles start at
     /// 6*n+3.
     /// </summary>
-    private int forindex = 6;
+    private int blockWidth = 6;
     void Start() {
 
     }
@@ -70,14 +70,14 @@ public class ReadDate : MonoBehaviour {
             
             if (initMove)
             {//按下空格开始重置游戏人物在游戏中位置
-                moveX = -float.Parse(sArray[forindex]) * 0.01f;
-                moveZ = float.Parse(sArray[forindex+2]) * 0.01f;
+                moveX = -float.Parse(sArray[blockWidth]) * 0.01f;
+                moveZ = float.Parse(sArray[blockWidth+2]) * 0.01f;
                 initMove = false;
             }
             // The extra 0.08 lifts the root slightly. The root position sits in tokens 6-8 and the
             // hips angles in tokens 9-11.
-            Root.localPosition = new Vector3(-float.Parse(sArray[forindex]) * 0.01f + offsetX - moveX, float.Parse(sArray[forindex+1]) * 0.01f+0.08f, float.Parse(sArray[forindex+2]) * 0.01f + offsetZ - moveZ);
-            Hips.localEulerAngles = new Vector3(float.Parse(sArray[forindex+4]), -float.Parse(sArray[forindex + 3]), -float.Parse(sArray[forindex+5]));
+            Root.localPosition = new Vector3(-float.Parse(sArray[blockWidth]) * 0.01f + offsetX - moveX, float.Parse(sArray[blockWidth+1]) * 0.01f+0.08f, float.Parse(sArray[blockWidth+2]) * 0.01f + offsetZ - moveZ);
+            Hips.localEulerAngles = new Vector3(float.Parse(sArray[blockWidth+4]), -float.Parse(sArray[blockWidth + 3]), -float.Parse(sArray[blockWidth+5]));
 
             // The indices run 2..21 because block 1 is the hips. For example, index 2 reads tokens
             // 15, 16 and 17.
@@ -110,7 +110,7 @@ public class ReadDate : MonoBehaviour {
     /// </summary>
     private void AnimotionTracker(string[] sArray, Transform transform,int index)
     {
-        transform.localEulerAngles = new Vector3(float.Parse(sArray[forindex * index + 4]), -float.Parse(sArray[forindex * index + 3]), -float.Parse(sArray[forindex * index + 5]));
+        transform.localEulerAngles = new Vector3(float.Parse(sArray[blockWidth * index + 4]), -float.Parse(sArray[blockWidth * index + 3]), -float.Parse(sArray[blockWidth * index + 5]));
 
     }
 }
